@@ -29,6 +29,10 @@ public class ButtonHaptic : MonoBehaviour
 
     void OnClick()
     {
+        if (canPlay)
+        {
+            iOSHapticFeedback.Instance.Trigger(iOSHapticFeedback.iOSFeedbackType.ImpactLight);
+        }
     }
 
     #endregion

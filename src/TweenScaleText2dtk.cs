@@ -74,9 +74,9 @@ public class TweenScaleText2dtk : UITweener {
 	/// Start the tweening operation.
 	/// </summary>
 	
-	static public TweenScale2dtk Begin (GameObject go, float duration, Vector3 scale)
+	static public TweenScaleText2dtk Begin (GameObject go, float duration, Vector3 scale)
 	{
-		TweenScale2dtk comp = UITweener.Begin<TweenScale2dtk>(go, duration);
+		TweenScaleText2dtk comp = UITweener.Begin<TweenScaleText2dtk>(go, duration);
 		// The start point is taken from the tween's current value.
 		comp.from = comp.value;
 		comp.to = scale;

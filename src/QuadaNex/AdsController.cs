@@ -77,10 +77,12 @@ namespace QuadaNex
         public void KetchappSquareShow()
         {
             Debug.Log("[KetchappSquareShow] Pos" + xPosKetchappSquare + "  " + yPosKetchappSquare);
+            KetchappPromo.ShowKetchappSquare(xPosKetchappSquare, yPosKetchappSquare);
         }
 
         public void KetchappSquareHide()
         {
+            KetchappPromo.RemoveKetchappSquare();
         }
 
         void GetSquarePosition()

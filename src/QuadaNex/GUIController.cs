@@ -243,7 +243,7 @@ namespace QuadaNex
             }
 
             _promoIsShow = false;
-            MonoSingleton<AdsController>.Instance.TelbetorSquareHide();
+            MonoSingleton<AdsController>.Instance.KetchappSquareHide();
 
             _continueGameEnabled = true;
             _shareButtonTweenAlpha.enabled = false;
@@ -564,7 +564,7 @@ namespace QuadaNex
         {
             // Short delay before the promo square appears.
             yield return new WaitForSeconds(0.8f);
-            MonoSingleton<AdsController>.Instance.TelbetorSquareShow();
+            MonoSingleton<AdsController>.Instance.KetchappSquareShow();
         }
 
         #region callbacks and utils

@@ -1,0 +1,14 @@
+namespace QuadaNex
+{
+	/// <summary>
+	/// Where the game is; Menu is the state at launch.
+	/// </summary>
+	public enum EGameState
+	{
+		Menu,
+		GameWait,
+		GameOver,
+		Ads,
+		Help
+	}
+}
