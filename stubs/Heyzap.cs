@@ -76,7 +76,7 @@ namespace Heyzap
 			Host.After(HeyzapAds.AdSeconds, () => _listener?.Invoke("hide", null));
 		}
 
-		internal static void Reset() { _listener = null; _available = false; Shown = 0; }
+		public static void Reset() { _listener = null; _available = false; Shown = 0; }
 	}
 
 	public static class HZIncentivizedAd
@@ -110,6 +110,6 @@ namespace Heyzap
 		/// <summary>Host: no video ready until the next fetch.</summary>
 		public static void Withdraw() { _available = false; }
 
-		internal static void Reset() { _listener = null; _available = false; Shown = 0; NextComplete = true; }
+		public static void Reset() { _listener = null; _available = false; Shown = 0; NextComplete = true; }
 	}
 }
