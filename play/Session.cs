@@ -40,6 +40,7 @@ public static class Session
 					EasyTouch.FingerMove(Centre + delta * (i / 6f));
 				}
 				Host.Step();
+				LastAim = Aim();
 				EasyTouch.FingerUp();
 				break;
 			case "tap":
@@ -91,6 +92,17 @@ public static class Session
 
 	#region screen
 
+	/// <summary>The aiming line as it showed just before the finger was lifted.</summary>
+	public static string LastAim { get; private set; }
+
+	public static string Aim()
+	{
+		var segments = UnityEngine.Object.FindObjectsOfType<CannonAimingLine>().Where(l => l.gameObject.activeSelf).ToList();
+		if (segments.Count == 0) return "none";
+		var target = Host.Find("Target").transform.position;
+		return segments.Count + " segment(s) from " + segments[0].transform.position + ", target " + (target.x < -999 ? "hidden" : target.ToString());
+	}
+
 	public static string ColorName(Color color)
 	{
 		int index = Array.FindIndex(Scenes.BubbleColors, c => c.r == color.r && c.g == color.g && c.b == color.b);
@@ -139,6 +151,8 @@ public static class Session
 		if (HZBannerAd.Showing) showing.Add("Banner");
 		if (AndroidDialog.Open != null) showing.Add("Dialog \"" + AndroidDialog.Open.Title + "\"");
 		screen.AppendLine("showing: " + string.Join(", ", showing));
+		if (LastAim != null) screen.AppendLine("aimed before release: " + LastAim);
+		LastAim = null;
 		return screen.ToString();
 	}
 

@@ -97,6 +97,7 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return _components.OfType<T>().FirstOrDefault(); }
+		public T[] GetComponents<T>() { return _components.OfType<T>().ToArray(); }
 		public Component GetComponent(Type type) { return _components.FirstOrDefault(type.IsInstanceOfType); }
 
 		public T GetComponentInChildren<T>()
@@ -127,6 +128,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public bool CompareTag(string value) { return gameObject.tag == value; }
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
