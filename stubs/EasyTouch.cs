@@ -66,7 +66,7 @@ namespace HedgehogTeam.EasyTouch
 
 		public static void FingerDown(Vector2 position)
 		{
-			_finger = new Gesture { startPosition = position, position = position };
+			_finger = new Gesture { startPosition = position, position = position, pickedObject = _autoSelect ? Pick(position) : null };
 			_downTime = Time.time;
 			_moved = false;
 			Raise(On_TouchStart);
@@ -83,11 +83,7 @@ namespace HedgehogTeam.EasyTouch
 		{
 			if (_finger == null) return;
 			Raise(On_TouchUp);
-			if (!_moved && Time.time - _downTime <= TapTime)
-			{
-				_finger.pickedObject = _autoSelect ? Pick(_finger.position) : null;
-				Raise(On_SimpleTap);
-			}
+			if (!_moved && Time.time - _downTime <= TapTime) Raise(On_SimpleTap);
 			_finger = null;
 		}
 
@@ -99,7 +95,7 @@ namespace HedgehogTeam.EasyTouch
 		private static void Raise(TouchHandler handler)
 		{
 			if (handler == null || _finger == null) return;
-			var gesture = new Gesture { startPosition = _finger.startPosition, position = _finger.position };
+			var gesture = new Gesture { startPosition = _finger.startPosition, position = _finger.position, pickedObject = _finger.pickedObject };
 			if (_autoUpdatePickedObject && _autoSelect) gesture.pickedObject = Pick(gesture.position);
 			handler(gesture);
 		}

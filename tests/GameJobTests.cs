@@ -66,16 +66,20 @@ public class GameJobTests
 	public void Shoot_TheBulletColourJoinsTheChainAndTheCannonMovesUp()
 	{
 		Launch();
-		Do("click Play", "wait 3");
+		Do("click Play");
 		var bullet = Field<int>(BallsCannon.Instance, "_currentIndex");
 		var next = Field<int>(BallsCannon.Instance, "_nextIndex");
-		var before = Path.BallSequence.Count;
+		Chain(Enumerable.Range(0, 8).Select(i => (bullet + 1 + i % 2) % 4).ToArray());
+		BallsFactory.Instance.StartFactory();
 		Do("drag 0 -400");
 		var shot = Host.Find<TrailRenderer>("Trail").transform.parent.GetComponent<QuadaNex.Ball>();
-		for (int i = 0; i < 60 && !Path.BallSequence.Contains(shot) && Score == 0; i++) Host.Step();
-		Assert.True(Path.BallSequence.Contains(shot) ? shot.BallId == bullet : Score > 0);
+		Assert.False(BallsFactory.Instance.IsFactoring());
+		for (int i = 0; i < 60 && !Path.BallSequence.Contains(shot); i++) Host.Step();
+		Assert.Equal(9, Path.BallSequence.Count);
+		Host.Step();
+		Assert.True(BallsFactory.Instance.IsFactoring());
+		Assert.Equal(bullet, shot.BallId);
 		Assert.Equal(next, Field<int>(BallsCannon.Instance, "_currentIndex"));
-		Assert.True(Path.BallSequence.Count >= before + 1 - Score / 2);
 	}
 
 	[Fact]
@@ -203,9 +207,10 @@ public class GameJobTests
 	public void Buttons_RateLeaderboardsFacebookShareAndOtherGames()
 	{
 		Launch();
+		var shown = GooglePlayManager.Instance.LeaderboardsShown;
 		Do("click Rate", "click Leaderboards", "click Facebook", "dialog yes", "click OtherGames", "click Share", "wait 0.5");
 		Assert.Contains("https://play.google.com/store/apps/details?id=com.example.game", Application.OpenedURLs);
-		Assert.Equal(1, GooglePlayManager.Instance.LeaderboardsShown);
+		Assert.Equal(shown + 1, GooglePlayManager.Instance.LeaderboardsShown);
 		Assert.Contains("fb://facewebmodal/f?href=https://www.facebook.com/example", Application.OpenedURLs);
 		Assert.Contains("https://play.google.com/store/apps/details?id=com.example.othergame", Application.OpenedURLs);
 		Assert.Equal("I scored 0! Can you beat it? https://play.google.com/store/apps/details?id=com.example.game", AndroidSocialGate.Shared.Last());
