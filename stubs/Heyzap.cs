@@ -1,4 +1,4 @@
-// Stand-in for the Heyzap ads SDK, an ad service: an ad becomes available after a fetch; showing
+// Stand-in for the Heyzap ads SDK, an ad service: an ad becomes available three seconds after a fetch; showing
 // one tells the display listener "show", then after AdSeconds of frames (for a rewarded video)
 // "incentivized_result_complete" or "incentivized_result_incomplete" as the host chose, then
 // "hide". Banner and mediation-suite calls are recorded.
@@ -12,8 +12,9 @@ namespace Heyzap
 		public const int FLAG_NO_OPTIONS = 0;
 		public static string PublisherId { get; private set; }
 		public static int MediationTestShown { get; internal set; }
-		/// <summary>How long a shown ad stays on screen.</summary>
+		/// <summary>How long a shown ad stays on screen, and how long a fetch takes.</summary>
 		public static float AdSeconds = 1f;
+		public static float FetchSeconds = 3f;
 
 		public static void Start(string publisherId, int options)
 		{
@@ -64,7 +65,7 @@ namespace Heyzap
 
 		public static void SetDisplayListener(AdDisplayListener listener) { _listener = listener; }
 		public static bool IsAvailable() { return _available; }
-		public static void Fetch() { _available = true; }
+		public static void Fetch() { Host.After(HeyzapAds.FetchSeconds, () => _available = true); }
 
 		public static void Show()
 		{
@@ -90,7 +91,7 @@ namespace Heyzap
 
 		public static void SetDisplayListener(AdDisplayListener listener) { _listener = listener; }
 		public static bool IsAvailable() { return _available; }
-		public static void Fetch() { _available = true; }
+		public static void Fetch() { Host.After(HeyzapAds.FetchSeconds, () => _available = true); }
 
 		public static void Show()
 		{

@@ -10,11 +10,11 @@ using Xunit;
 /// </summary>
 public static class Game
 {
-	/// <summary>Launches the game scene and lets the start-up invokes run.</summary>
+	/// <summary>Launches the scene and lets the start-up invokes and the first ad fetch run.</summary>
 	public static void Launch(string scene = "Game")
 	{
 		Scenes.Start(scene);
-		Host.Run(2);
+		Host.Run(4);
 	}
 
 	public static void Do(params string[] commands)
