@@ -83,8 +83,6 @@ namespace UnityEngine
 			Host.Refresh(this);
 		}
 
-		public bool CompareTag(string value) { return tag == value; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type type)
@@ -130,7 +128,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public bool CompareTag(string value) { return gameObject.tag == value; }
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 	}
 
@@ -139,7 +136,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Position, scale and a rotation about z, each local to the parent.
 	/// </summary>
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> _children = new List<Transform>();
 		private Transform _parent;
@@ -167,10 +164,8 @@ namespace UnityEngine
 
 		private static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
-		public void SetParent(Transform value) { parent = value; }
 		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
-		public IEnumerator GetEnumerator() { return _children.ToList().GetEnumerator(); }
 
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 
@@ -216,8 +211,6 @@ namespace UnityEngine
 			get { return Rotate(Vector3.up, worldAngle); }
 			set { worldAngle = Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg; }
 		}
-
-		public Vector3 right { get { return Rotate(Vector3.right, worldAngle); } }
 
 		public Vector3 eulerAngles
 		{
@@ -300,8 +293,6 @@ namespace UnityEngine
 			foreach (var c in Host.Routines.Where(r => r._owner == this && r._name == methodName)) c._done = true;
 		}
 
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine._done = true; }
-
 		public void StopAllCoroutines()
 		{
 			foreach (var c in Host.Routines.Where(r => r._owner == this)) c._done = true;
@@ -315,11 +306,7 @@ namespace UnityEngine
 		}
 
 		public void CancelInvoke() { Host.Invokes.RemoveAll(i => i.Owner == this); }
-		public void CancelInvoke(string methodName) { Host.Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName); }
 		public bool IsInvoking() { return Host.Invokes.Any(i => i.Owner == this); }
-		public bool IsInvoking(string methodName) { return Host.Invokes.Any(i => i.Owner == this && i.Method == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

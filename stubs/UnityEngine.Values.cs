@@ -35,17 +35,10 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			return m <= maxDelta || m < 1e-6f ? target : current + d / m * maxDelta;
-		}
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -103,19 +96,16 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
 		public static int RoundToInt(float v) { return (int)Math.Round(v); }
 	}
 
 	public static class Random
 	{
-		private static System.Random _random = new System.Random();
-		public static void InitState(int seed) { _random = new System.Random(seed); }
+		private static readonly System.Random _random = new System.Random();
 		/// <summary>Whole numbers from min up to, not including, max.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }
 		/// <summary>Any number from min to max, both included.</summary>
 		public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
-		public static float value { get { return (float)_random.NextDouble(); } }
 	}
 
 	public static class Time
@@ -124,7 +114,7 @@ namespace UnityEngine
 		public static float deltaTime { get { return Host.FrameTime; } }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{
@@ -183,7 +173,7 @@ namespace UnityEngine
 		public static int height = 1920;
 	}
 
-	public enum TextureFormat { RGB24, RGBA32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture { }
 
@@ -226,7 +216,6 @@ namespace UnityEngine
 	{
 		public Color backgroundColor;
 		public float orthographicSize = 5f;
-		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
 
 		/// <summary>The world point under a screen point for this orthographic camera.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 screen)
