@@ -29,7 +29,6 @@ public static class Program
 	{
 		Console.Write(Session.Describe());
 		for (; logged < Host.Log.Count; logged++) Console.WriteLine("  log: " + Host.Log[logged]);
-		if (logged > Host.Log.Count) logged = Host.Log.Count;
 		Console.WriteLine();
 	}
 }
