@@ -2,7 +2,9 @@
 // one tells the display listener "show", then after AdSeconds of frames (for a rewarded video)
 // "incentivized_result_complete" or "incentivized_result_incomplete" as the host chose, then
 // "hide". Banner and mediation-suite calls are recorded.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Heyzap
@@ -56,61 +58,65 @@ namespace Heyzap
 		}
 	}
 
+	/// <summary>One kind of ad: fetched, then shown once, telling its listener what happens.</summary>
+	internal sealed class AdUnit
+	{
+		public Action<string> Listener;
+		public bool Available;
+		public int Shown;
+
+		public void Fetch() { Host.After(HeyzapAds.FetchSeconds, () => Available = true); }
+
+		public void Reset() { Listener = null; Available = false; Shown = 0; }
+
+		/// <summary>Says "show", then after the ad's time the given results and "hide".</summary>
+		public void Show(string name, params string[] results)
+		{
+			if (!Available) return;
+			Available = false;
+			Shown++;
+			Debug.Log("[Heyzap] " + name + " shown");
+			Listener?.Invoke("show");
+			Host.After(HeyzapAds.AdSeconds, () =>
+			{
+				foreach (var result in results.Concat(new[] { "hide" })) Listener?.Invoke(result);
+			});
+		}
+	}
+
 	public static class HZInterstitialAd
 	{
 		public delegate void AdDisplayListener(string adState, string adTag);
-		private static AdDisplayListener _listener;
-		private static bool _available;
-		public static int Shown { get; private set; }
+		private static readonly AdUnit _ad = new AdUnit();
+		public static int Shown { get { return _ad.Shown; } }
 
-		public static void SetDisplayListener(AdDisplayListener listener) { _listener = listener; }
-		public static bool IsAvailable() { return _available; }
-		public static void Fetch() { Host.After(HeyzapAds.FetchSeconds, () => _available = true); }
-
-		public static void Show()
-		{
-			if (!_available) return;
-			_available = false;
-			Shown++;
-			Debug.Log("[Heyzap] Interstitial shown");
-			_listener?.Invoke("show", null);
-			Host.After(HeyzapAds.AdSeconds, () => _listener?.Invoke("hide", null));
-		}
-
-		public static void Reset() { _listener = null; _available = false; Shown = 0; }
+		public static void SetDisplayListener(AdDisplayListener listener) { _ad.Listener = state => listener(state, null); }
+		public static bool IsAvailable() { return _ad.Available; }
+		public static void Fetch() { _ad.Fetch(); }
+		public static void Show() { _ad.Show("Interstitial"); }
+		public static void Reset() { _ad.Reset(); }
 	}
 
 	public static class HZIncentivizedAd
 	{
 		public delegate void AdDisplayListener(string adState, string adTag);
-		private static AdDisplayListener _listener;
-		private static bool _available;
-		public static int Shown { get; private set; }
+		private static readonly AdUnit _ad = new AdUnit();
+		public static int Shown { get { return _ad.Shown; } }
 		/// <summary>Host: whether the next rewarded video is watched to the end.</summary>
 		public static bool NextComplete = true;
 
-		public static void SetDisplayListener(AdDisplayListener listener) { _listener = listener; }
-		public static bool IsAvailable() { return _available; }
-		public static void Fetch() { Host.After(HeyzapAds.FetchSeconds, () => _available = true); }
-
-		public static void Show()
-		{
-			if (!_available) return;
-			_available = false;
-			Shown++;
-			Debug.Log("[Heyzap] Rewarded video shown");
-			_listener?.Invoke("show", null);
-			bool complete = NextComplete;
-			Host.After(HeyzapAds.AdSeconds, () =>
-			{
-				_listener?.Invoke(complete ? "incentivized_result_complete" : "incentivized_result_incomplete", null);
-				_listener?.Invoke("hide", null);
-			});
-		}
+		public static void SetDisplayListener(AdDisplayListener listener) { _ad.Listener = state => listener(state, null); }
+		public static bool IsAvailable() { return _ad.Available; }
+		public static void Fetch() { _ad.Fetch(); }
+		public static void Show() { _ad.Show("Rewarded video", NextComplete ? "incentivized_result_complete" : "incentivized_result_incomplete"); }
 
 		/// <summary>Host: no video ready until the next fetch.</summary>
-		public static void Withdraw() { _available = false; }
+		public static void Withdraw() { _ad.Available = false; }
 
-		public static void Reset() { _listener = null; _available = false; Shown = 0; NextComplete = true; }
+		public static void Reset()
+		{
+			_ad.Reset();
+			NextComplete = true;
+		}
 	}
 }
