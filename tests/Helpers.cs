@@ -42,14 +42,10 @@ public static class Game
 	}
 
 	/// <summary>A ball from the pool put at the path start, as the factory does.</summary>
-	public static QuadaNex.Ball AddBall(int id, int bonus = 0)
+	private static void AddBall(int id)
 	{
-		var ball = PoolCollection.GetPool(0).GetElement()._transform.GetComponent<QuadaNex.Ball>();
-		ball.transform.position = Path.PathNodes[0];
-		ball.SetBallId(id, bonus);
-		Path.BallSequence.Insert(0, ball);
+		Path.BallSequence.Insert(0, Shot(id, Path.PathNodes[0]));
 		Path.Correction();
-		return ball;
 	}
 
 	/// <summary>A free pool ball of the colour, placed at a point.</summary>
