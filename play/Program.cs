@@ -16,6 +16,7 @@ public static class Program
 			if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
 			Console.WriteLine("> " + line);
 			if (!Session.Run(line)) Console.WriteLine("unknown command: " + line);
+			if (line.Trim().ToLowerInvariant() == "relaunch") logged = 0;
 			Print(ref logged);
 			if (Application.QuitRequested)
 			{

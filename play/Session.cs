@@ -63,6 +63,12 @@ public static class Session
 				return true;
 			case "toggle":
 				return Toggle(words[1], words[2].ToLowerInvariant() == "on");
+			case "relaunch":
+				Scenes.Start("Game", true);
+				return true;
+			case "signout":
+				GooglePlayConnection.SignOut();
+				break;
 			default:
 				return false;
 		}
@@ -145,8 +151,10 @@ public static class Session
 			Host.Find<UILabel>("ScoreLabel").text, Host.Find<UILabel>("BestLabel").text, Host.Find<UILabel>("LevelLabel").text));
 		screen.AppendLine("chain (start -> trap): " + Chain());
 		screen.AppendLine("cannon (bullet, next, next-next): " + Cannon());
+		screen.AppendLine("sound: " + (UnityEngine.Object.FindObjectOfType<SoundController>().GetComponents<AudioSource>().All(s => s.mute) ? "muted" : "on"));
 		var showing = new[] { "Menu", "Game", "ContinuePanel", "OtherGamesButton", "Howto", "BestLabel", "RecordLabel", "Crown", "ShareButton", "NotWatched", "VideoNotReady" }.Where(Shown).ToList();
 		if (showing.Contains("ContinuePanel")) showing.Add("Counter " + Host.Find<UILabel>("Counter").text);
+		if (showing.Contains("RecordLabel")) showing.Add("record colour " + Host.Find<UILabel>("RecordText").color);
 		if (KetchappPromo.SquareShown) showing.Add("PromoSquare");
 		if (HZBannerAd.Showing) showing.Add("Banner");
 		if (AndroidDialog.Open != null) showing.Add("Dialog \"" + AndroidDialog.Open.Title + "\"");

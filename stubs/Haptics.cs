@@ -1,5 +1,6 @@
-// Stand-in for iOSHapticFeedback, device haptics: records each feedback it is asked for.
+// Stand-in for iOSHapticFeedback, device haptics: records and logs each feedback it is asked for.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class iOSHapticFeedback
 {
@@ -9,5 +10,9 @@ public class iOSHapticFeedback
 	public static iOSHapticFeedback Instance { get { return _instance ?? (_instance = new iOSHapticFeedback()); } }
 	public readonly List<iOSFeedbackType> Triggered = new List<iOSFeedbackType>();
 
-	public void Trigger(iOSFeedbackType feedbackType) { Triggered.Add(feedbackType); }
+	public void Trigger(iOSFeedbackType feedbackType)
+	{
+		Triggered.Add(feedbackType);
+		Debug.Log("[Haptics] " + feedbackType);
+	}
 }

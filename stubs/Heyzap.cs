@@ -56,6 +56,9 @@ namespace Heyzap
 			Calls.Add("Destroy");
 			Debug.Log("[Heyzap] Banner destroyed");
 		}
+
+		/// <summary>Host: the app starts with no banner up.</summary>
+		public static void Reset() { Showing = false; }
 	}
 
 	/// <summary>One kind of ad: fetched, then shown once, telling its listener what happens.</summary>

@@ -22,6 +22,9 @@ public static class KetchappPromo
 		Record("RemoveKetchappSquare");
 	}
 
+	/// <summary>Host: the app starts with no square up.</summary>
+	public static void Reset() { SquareShown = false; }
+
 	private static void Record(string call)
 	{
 		Calls.Add(call);

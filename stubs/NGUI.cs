@@ -1,6 +1,6 @@
 // Replacement for NGUI, the UI framework: widgets that hold text, alpha, colour, sprite name and
 // fill, buttons that pass a click to their handlers, and tweens that really run over frames
-// (delay, duration, curve, forward, reverse, toggle, reset, Begin, Sample).
+// (delay, duration, curve, forward, reverse, toggle, reset, Begin, Sample, onFinished).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -43,6 +43,26 @@ public class UIButton : MonoBehaviour
 	}
 }
 
+/// <summary>A method of a scene object, named in the inspector, that an NGUI event calls.</summary>
+[Serializable]
+public class EventDelegate
+{
+	public MonoBehaviour target;
+	public string methodName;
+
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		this.target = target;
+		this.methodName = methodName;
+	}
+
+	public static void Execute(List<EventDelegate> list)
+	{
+		foreach (var d in list.ToArray())
+			if (d.target != null) Host.Call(d.target, d.methodName);
+	}
+}
+
 /// <summary>
 /// Moves a factor from 0 to 1 (forward) or back (reverse) over duration seconds after delay,
 /// and hands the curve's value to OnUpdate each frame; it switches itself off at the end.
@@ -52,6 +72,9 @@ public abstract class UITweener : MonoBehaviour
 	public AnimationCurve animationCurve = AnimationCurve.Linear(0, 0, 1, 1);
 	public float duration = 1f;
 	public float delay;
+
+	/// <summary>Called each time the tween reaches its end.</summary>
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	private bool _started;
 	private float _startTime;
@@ -86,7 +109,9 @@ public abstract class UITweener : MonoBehaviour
 		bool finished = _sign > 0 ? _factor >= 1f : _factor <= 0f;
 		_factor = Mathf.Clamp01(_factor);
 		Sample(_factor, finished);
-		if (finished) enabled = false;
+		if (!finished) return;
+		enabled = false;
+		EventDelegate.Execute(onFinished);
 	}
 
 	public void Sample(float factor, bool isFinished)

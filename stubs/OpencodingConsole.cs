@@ -32,7 +32,9 @@ namespace Opencoding.CommandHandlerSystem
 			if (words.Length == 0 || !_handlers.TryGetValue(words[0], out var method)) return false;
 			var parameters = method.GetParameters();
 			if (parameters.Length != words.Length - 1) return false;
-			var args = parameters.Select((p, i) => Convert.ChangeType(words[i + 1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+			object[] args;
+			try { args = parameters.Select((p, i) => Convert.ChangeType(words[i + 1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray(); }
+			catch (Exception e) when (e is FormatException || e is OverflowException) { return false; }
 			method.Invoke(null, args);
 			return true;
 		}

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -48,14 +49,14 @@ namespace UnityEngine
 
 		public static void SetLayerName(int layer, string name) { LayerNames[layer] = name; }
 
-		/// <summary>Empties the engine: scene, saves, input, time and log.</summary>
-		public static void Reset()
+		/// <summary>Empties the engine: scene, saves (unless kept), input, time and log.</summary>
+		public static void Reset(bool keepPlayerPrefs = false)
 		{
 			Unload();
 			_scenes.Clear();
 			_timers.Clear();
 			_pendingScene = null;
-			PlayerPrefs.DeleteAll();
+			if (!keepPlayerPrefs) PlayerPrefs.DeleteAll();
 			KeysDown.Clear();
 			Frame = 0;
 			Time.time = 0;
@@ -365,6 +366,15 @@ namespace UnityEngine
 			{
 				var copy = (IList)Activator.CreateInstance(value.GetType());
 				foreach (var item in list) copy.Add(Remap(item, map));
+				return copy;
+			}
+			// A serializable class of the game's or a plug-in's is copied by value, as the
+			// engine's serializer does, so an EventDelegate of a copy targets the copy.
+			if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && value.GetType().Assembly != typeof(object).Assembly)
+			{
+				var copy = RuntimeHelpers.GetUninitializedObject(value.GetType());
+				foreach (var f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					f.SetValue(copy, Remap(f.GetValue(value), map));
 				return copy;
 			}
 			return value;

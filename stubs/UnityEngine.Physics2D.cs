@@ -178,8 +178,13 @@ namespace UnityEngine
 
 		private static void Send((Collider2D a, Collider2D b) pair, string message)
 		{
-			if (pair.a.gameObject.activeInHierarchy) pair.a.gameObject.SendMessage(message, pair.b);
-			if (pair.b.gameObject.activeInHierarchy) pair.b.gameObject.SendMessage(message, pair.a);
+			foreach (var (to, other) in new[] { (pair.a, pair.b), (pair.b, pair.a) })
+			{
+				// A contact is over for a collider that an earlier call of this step took out of
+				// the simulation: it gets no more enter or stay.
+				if (message != "OnTriggerExit2D" && !(to.InWorld && other.InWorld)) continue;
+				if (to.gameObject.activeInHierarchy) to.gameObject.SendMessage(message, other);
+			}
 		}
 
 		internal static void Clear() { _contacts.Clear(); }

@@ -83,18 +83,31 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void Shoot_BouncesOffASideWallAndLeavesThroughTheTopGap()
+	public void Shoot_BouncesOffBothWallsAndLeavesThroughTheTopGapAsATimedOutShotIsDropped()
 	{
 		Launch();
 		Chain(1);
 		BallsFactory.Instance.StartFactory();
-		Do("drag -300 -300");
+		Do("drag 350 -250");
+		Assert.StartsWith("3 segment(s)", Session.LastAim);
 		var shot = Host.Find<TrailRenderer>("Trail").transform.parent;
-		for (int i = 0; i < 120 && shot.position.x < 999; i++) Host.Step();
+		var last = shot.position;
+		for (int i = 0; i < 120 && shot.position.x < 999; i++)
+		{
+			last = shot.position;
+			Host.Step();
+		}
+		Assert.True(last.y > 14);
 		Assert.True(Path.BounceDestroyBall);
 		Assert.True(Played(12));
 		Assert.Equal(new[] { 1 }, Ids);
 		Host.Step();
+		Assert.True(BallsFactory.Instance.IsFactoring());
+
+		BallsCannon.Instance.ShootLength = 0.1f;
+		Do("drag 350 -250", "wait 0.2");
+		shot = Host.Find<TrailRenderer>("Trail").transform.parent;
+		Assert.True(shot.position.x > 999);
 		Assert.True(BallsFactory.Instance.IsFactoring());
 	}
 
@@ -106,8 +119,11 @@ public class GameJobTests
 		Host.LoadScene("Game");
 		Host.Run(2);
 		Chain(0, 0, 1, 2);
-		Path.InsertBallInSequence(Shot(0, Path.BallSequence[0].transform.position), Path.BallSequence[0]);
+		// A shot touching both balls of colour 0 at once.
+		Shot(0, (Path.BallSequence[0].transform.position + Path.BallSequence[1].transform.position) / 2);
+		Host.Step();
 		Assert.Equal(new[] { 1, 2 }, Ids);
+		Assert.False(BallsFactory.Instance.IsFactoring());
 		Host.Run(1);
 		Assert.Equal(6, Score);
 		Assert.Equal("6", Host.Find<UILabel>("ScoreLabel").text);
@@ -175,16 +191,18 @@ public class GameJobTests
 		Chain(0, 0, 1);
 		Path.InsertBallInSequence(Shot(0, Path.BallSequence[0].transform.position), Path.BallSequence[0]);
 		Host.Run(1);
-		Do("key escape", "wait 3");
+		Do("key escape");
+		for (int i = 0; i < 300 && GameController.Instance.GameState != EGameState.Menu; i++) Host.Step();
 		Assert.Equal(1f, Host.Find<UILabel>("RecordLabel").alpha);
 		Assert.Contains(6L, GooglePlayManager.Instance.GetLeaderBoard("board_best").Scores);
 		Assert.Equal(1, SavingData.GetData("EnvironmentColor"));
 		Assert.Equal(1, SavingData.GetData("LevelIsFlip"));
 		Assert.Equal("Path2", Path.name);
-		Assert.Equal(EGameState.Menu, GameController.Instance.GameState);
 		Assert.Contains("showing: Menu", Session.Describe());
-		Do("click Play");
+		Do("click Play", "wait 1");
 		Assert.Equal(EGameState.GameWait, GameController.Instance.GameState);
+		Assert.Equal("Path2", Path.name);
+		Assert.True(Path.BallSequence.Count > 2);
 	}
 
 	[Fact]

@@ -79,12 +79,12 @@ public class PartsTests
 		Host.Run(0.3f);
 		Assert.True(renderer.enabled);
 
-		var colorize = Host.Find<ColorizeObjectNGUI>("RecordLabel");
-		colorize.StartColorCoroutine();
+		var colorize = Host.Find<ColorizeObjectNGUI>("RecordText");
 		var widget = colorize.GetComponent<UIWidget>();
-		Assert.Equal(Color.red, widget.color);
-		Host.Run(0.21f);
-		Assert.Equal(Color.white, widget.color);
+		var shown = widget.color;
+		Host.Run(0.2f);
+		Assert.Contains(widget.color, ColorManager.Instance._flickerColors);
+		Assert.NotEqual(shown, widget.color);
 		colorize.StopColorCoroutine();
 		colorize._flicker = new[] { Color.blue, Color.green };
 		colorize.StartColorCoroutine();
@@ -112,9 +112,8 @@ public class PartsTests
 		Assert.True(explosion._transform.GetComponent<ParticleSystem>().isPlaying);
 		Assert.Equal("B", Session.ColorName(explosion._transform.GetChild(1).GetComponent<tk2dSprite>().color));
 		Host.Run(0.5f);
-		Assert.All(new[] { explosion, bomb, bonus, particles }, e => Assert.False(e.IsBusy || e._transform.gameObject.activeSelf));
-		((BounceEffect)bounce._script).Despawn();
-		Assert.False(bounce.IsBusy);
+		Assert.All(new[] { explosion, bomb, bonus, particles, bounce }, e => Assert.False(e.IsBusy || e._transform.gameObject.activeSelf));
+		Assert.Equal(new Vector3(500, 500, 500), bounce._transform.position);
 
 		CameraController.Instance.CamerasShaker();
 		CameraController.Instance.RippleEffect(Vector3.one);

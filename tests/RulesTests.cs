@@ -106,7 +106,7 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void Chain_AShotAtABallOutsideIsDroppedABallLeavesOnceAndTheMenuComesAfterTheChainIsGone()
+	public void Chain_AShotAtABallOutsideIsDroppedABallLeavesOnceAndTheMenuComesAfterTheChainAndTheLevelAreGone()
 	{
 		Launch();
 		Chain(0, 1, 2);
@@ -123,9 +123,11 @@ public class RulesTests
 
 		BallsFactory.Instance.StopFactory();
 		Path.MoveToDestroyAll();
-		Assert.Equal(EGameState.GameWait, GameController.Instance.GameState);
-		Host.Run(2);
+		Host.Run(3);
 		Assert.Empty(Path.BallSequence);
+		Assert.Equal(EGameState.GameWait, GameController.Instance.GameState);
+		LevelsManager.Instance.ChangeLevel();
+		Host.Run(2);
 		Assert.Equal(EGameState.Menu, GameController.Instance.GameState);
 	}
 

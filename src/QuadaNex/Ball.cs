@@ -133,7 +133,10 @@ namespace QuadaNex
 			{
 				// Skipped once the ball has joined the chain, because then the chain owns it and
 				// must free it itself.
+				// Dropped as a shot leaving through the top gap is: flight stopped, chain restarted.
+				StopAllCoroutines();
 				DestroyBall(0);
+				_levelmaManager.CurrentBezierPath.StartSequence(0);
 			}
 		}
 
@@ -192,6 +195,8 @@ namespace QuadaNex
 			// coroutine; otherwise it is parked far off screen and returned to the pool at once.
 			if (delay > 0)
 			{
+				// Out of the chain it takes no part in contacts while it waits to burst.
+				_rigidbody2D.simulated = false;
 				StartCoroutine(DestroyExplodeBall(delay));
 			}
 			else

@@ -256,7 +256,7 @@ namespace QuadaNex
 
 		/// <summary>
 		/// Rolls the chain fast into the path end, removing each ball there; the menu follows once
-		/// the chain is empty.
+		/// the chain is empty and the level has changed.
 		/// </summary>
 		public void MoveToDestroyAll()
 		{
@@ -282,6 +282,11 @@ namespace QuadaNex
 				Correction();
 			} while (BallSequence.Count > 0);
 
+			// The level changes as the chain rolls out; Play must start on the new path.
+			while (LevelsManager.Instance.CurrentBezierPath == this)
+			{
+				yield return null;
+			}
 			GameController.Instance.GameState = EGameState.Menu;
 		}
 
