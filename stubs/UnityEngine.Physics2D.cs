@@ -178,13 +178,16 @@ namespace UnityEngine
 
 		private static void Send((Collider2D a, Collider2D b) pair, string message)
 		{
-			foreach (var (to, other) in new[] { (pair.a, pair.b), (pair.b, pair.a) })
-			{
-				// A contact is over for a collider that an earlier call of this step took out of
-				// the simulation: it gets no more enter or stay.
-				if (message != "OnTriggerExit2D" && !(to.InWorld && other.InWorld)) continue;
-				if (to.gameObject.activeInHierarchy) to.gameObject.SendMessage(message, other);
-			}
+			Send(pair.a, pair.b, message);
+			Send(pair.b, pair.a, message);
+		}
+
+		private static void Send(Collider2D to, Collider2D other, string message)
+		{
+			// A contact is over for a collider that an earlier call of this step took out of the
+			// simulation: it gets no more enter or stay.
+			if (message != "OnTriggerExit2D" && !(to.InWorld && other.InWorld)) return;
+			if (to.gameObject.activeInHierarchy) to.gameObject.SendMessage(message, other);
 		}
 
 		internal static void Clear() { _contacts.Clear(); }
