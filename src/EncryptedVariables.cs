@@ -10,18 +10,19 @@ public class EncryptedVariables
     public struct SafeFloat
     {
         private float offset;
-        private float value;
+        // Kept as a double so that adding and taking off the offset gives the stored float back.
+        private double value;
 
         public SafeFloat(float value = 0)
         {
             // The offset is a whole number from -1000 to 999.
             this.offset =  UnityEngine.Random.Range(-1000, 1000);
-            this.value = value + this.offset;
+            this.value = (double)value + this.offset;
         }
 
         public float GetValue()
         {
-            return this.value - this.offset;
+            return (float)(this.value - this.offset);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for the Android Native / Google Play plug-in, a device and sign-in service: connecting
-// signs in at once and raises the events, leaderboards keep the scores submitted to them, dialogs
+// signs in at once and raises the events, the leaderboard list arrives a frame after it is asked
+// for (no board is found before), leaderboards keep the scores submitted to them, dialogs
 // wait for the host's yes or no, a package check answers "not installed", and share, rating page
 // and messages are recorded.
 using System;
@@ -58,6 +59,7 @@ public class GooglePlayConnection
 		ActionConnectionResultReceived = null;
 		ConnectCalls = 0;
 		GooglePlayManager.Instance.Boards.Clear();
+		GooglePlayManager.Instance.Loaded = false;
 		GooglePlayManager.ActionLeaderboardsLoaded = null;
 		GooglePlayManager.ActionScoreSubmited = null;
 	}
@@ -76,10 +78,25 @@ public class GooglePlayManager
 	public static GooglePlayManager Instance { get; } = new GooglePlayManager();
 	public readonly Dictionary<string, GPLeaderBoard> Boards = new Dictionary<string, GPLeaderBoard>();
 	public int LeaderboardsShown { get; private set; }
+	public bool Loaded;
 
-	public void LoadLeaderBoards() { ActionLeaderboardsLoaded?.Invoke(new GooglePlayResult { Message = "loaded" }); }
+	public void LoadLeaderBoards()
+	{
+		Host.After(0, () =>
+		{
+			Loaded = true;
+			ActionLeaderboardsLoaded?.Invoke(new GooglePlayResult { Message = "loaded" });
+		});
+	}
 
+	/// <summary>The server's board, once the list has loaded.</summary>
 	public GPLeaderBoard GetLeaderBoard(string id)
+	{
+		return Loaded ? Board(id) : null;
+	}
+
+	/// <summary>Host: the board as the server keeps it.</summary>
+	public GPLeaderBoard Board(string id)
 	{
 		if (!Boards.TryGetValue(id, out var board)) Boards[id] = board = new GPLeaderBoard { Id = id };
 		return board;
@@ -87,7 +104,7 @@ public class GooglePlayManager
 
 	public void SubmitScoreById(string id, long score, string tag)
 	{
-		GetLeaderBoard(id).Scores.Add(score);
+		Board(id).Scores.Add(score);
 		Debug.Log("[GooglePlay] Score " + score + " submitted to " + id);
 		ActionScoreSubmited?.Invoke(new GP_LeaderboardResult());
 	}

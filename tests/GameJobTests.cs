@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using Heyzap;
 using QuadaNex;
 using UnityEngine;
@@ -33,6 +34,11 @@ public class GameJobTests
 		Assert.Equal("Path3", Path.name);
 		Assert.Equal("1", Host.Find<UILabel>("LevelLabel").text);
 		Assert.Equal(ColorManager.Instance._guiColors[2], Host.Find<Camera>("Main Camera").GetComponent<TweenColorCamera>().to);
+
+		// Signed in afresh, the saved best goes out before the leaderboard list has come.
+		Scenes.Start("Game", true);
+		Host.Run(1);
+		Assert.Contains(7L, GooglePlayManager.Instance.Board("board_best").Scores);
 	}
 
 	[Fact]
@@ -50,6 +56,19 @@ public class GameJobTests
 		Assert.DoesNotContain("-", Session.Cannon().Split(' ').Take(2));
 		Assert.Equal(1f, Host.Find<UIPanel>("Howto").alpha);
 		Assert.Equal(0, SavingData.GetData("FirstRun"));
+
+		// A level of three balls of three colours is won once they are cleared; the next palette
+		// keeps all three.
+		Launch();
+		BallsFactory.Instance.GeneratedBallsAmount = 3;
+		BallsFactory.Instance.ColorsInLevel = 3;
+		Do("click Play", "wait 3");
+		Assert.Equal(3, Path.BallSequence.Count);
+		foreach (var ball in Path.BallSequence.ToArray()) Path.DestroyBall(ball, 0, 4);
+		Host.Step();
+		Assert.True(BallsTrap._win);
+		Assert.True(Task.Run(() => Call(BallsFactory.Instance, "GenerateColorPalete")).Wait(2000));
+		Assert.Equal(new[] { 0, 1, 2 }, Field<int[]>(BallsFactory.Instance, "_bubblesColors").OrderBy(c => c));
 	}
 
 	[Fact]
@@ -80,6 +99,13 @@ public class GameJobTests
 		Assert.True(BallsFactory.Instance.IsFactoring());
 		Assert.Equal(bullet, shot.BallId);
 		Assert.Equal(next, Field<int>(BallsCannon.Instance, "_currentIndex"));
+
+		// Freed from the chain and shot again, it is dropped when its time is up.
+		Path.DestroyBall(shot, 0, 4);
+		BallsCannon.Instance.ShootLength = 0.1f;
+		Do("drag 0 -400", "wait 0.2");
+		Assert.Equal(shot.transform, Host.Find<TrailRenderer>("Trail").transform.parent);
+		Assert.True(shot.transform.position.x > 999);
 	}
 
 	[Fact]
@@ -150,6 +176,15 @@ public class GameJobTests
 		Assert.Equal(new[] { 3 }, Ids);
 		Assert.All(sides, b => Assert.Equal(1, b.BallId));
 		Assert.Equal(0, Path.BonusOnField[(int)EBonusType.Color]);
+
+		// Two rollbacks at once give the chain its own speed back when both are over.
+		var bonuses = new GameObject("Bonuses").AddComponent<BonusesController>();
+		Host.Step();
+		bonuses.RollbackEffect(1, -1);
+		Do("wait 0.5");
+		bonuses.RollbackEffect(1, -1);
+		Do("wait 2");
+		Assert.Equal(2.5f, Path.BallsSpeed);
 	}
 
 	[Fact]
@@ -194,7 +229,7 @@ public class GameJobTests
 		Do("key escape");
 		for (int i = 0; i < 300 && GameController.Instance.GameState != EGameState.Menu; i++) Host.Step();
 		Assert.Equal(1f, Host.Find<UILabel>("RecordLabel").alpha);
-		Assert.Contains(6L, GooglePlayManager.Instance.GetLeaderBoard("board_best").Scores);
+		Assert.Contains(6L, GooglePlayManager.Instance.Board("board_best").Scores);
 		Assert.Equal(1, SavingData.GetData("EnvironmentColor"));
 		Assert.Equal(1, SavingData.GetData("LevelIsFlip"));
 		Assert.Equal("Path2", Path.name);

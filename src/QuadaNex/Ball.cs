@@ -339,6 +339,7 @@ namespace QuadaNex
 			BonusType = bonusType;
 
 			_readyInsertBallInSequence = false;
+			_mustBeDestroyed = true;
 			_positionsAiming = positions;
 			_currentAimingPosition = 0;
 			_shootLength = shootLength;

@@ -451,7 +451,8 @@ namespace QuadaNex
 						counterEquals++;
 					}
 				}
-			} while (counterEquals == UseColorsInLevel);
+				// With every colour in use each palette holds the old colours, so it is kept.
+			} while (counterEquals == UseColorsInLevel && UseColorsInLevel < ColorsInLevel);
 		}
 
 		#endregion

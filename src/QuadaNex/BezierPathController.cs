@@ -223,6 +223,8 @@ namespace QuadaNex
 			BounceDestroyBall = false;
 			PauseBonusEffect = false;
 			BallsTrap._win = false;
+			BallsTrap.Instance.StopCoroutine("CheckWinCoroutine");
+			BallsTrap.Instance.StartCoroutine("CheckWinCoroutine");
 
 			BallsCannon.Instance._canShoot = true;
 			BallsCannon.Instance.SetBulletOnInitPosition();

@@ -7,6 +7,8 @@ namespace QuadaNex
     {
         private LevelsManager _levelsManager;
         private float _oldSpeed;
+        private int _pauses;
+        private int _rollbacks;
 
         private void Start()
         {
@@ -20,11 +22,11 @@ namespace QuadaNex
 
         public IEnumerator PauseEffectCoroutine(float delay)
         {
-            // The pause flag is cleared when the first coroutine ends, so overlapping pauses
-            // finish early.
+            // The pause flag is cleared when the last of overlapping pauses ends.
+            _pauses++;
             _levelsManager.CurrentBezierPath.PauseBonusEffect = true;
             yield return new WaitForSeconds(delay);
-            _levelsManager.CurrentBezierPath.PauseBonusEffect = false;
+            if (--_pauses == 0) _levelsManager.CurrentBezierPath.PauseBonusEffect = false;
         }
 
         public void RollbackEffect(float delay, float speed)
@@ -34,12 +36,11 @@ namespace QuadaNex
 
         public IEnumerator RollbackEffectCoroutine(float delay, float speed)
         {
-            // Overlapping rollbacks are unsafe to stack: the second call saves the already changed
-            // speed, so the original speed is lost once both end.
-            _oldSpeed = _levelsManager.CurrentBezierPath.BallsSpeed;
+            // Overlapping rollbacks keep the speed saved by the first, restored when the last ends.
+            if (_rollbacks++ == 0) _oldSpeed = _levelsManager.CurrentBezierPath.BallsSpeed;
             _levelsManager.CurrentBezierPath.BallsSpeed = speed;
             yield return new WaitForSeconds(delay);
-            _levelsManager.CurrentBezierPath.BallsSpeed = _oldSpeed;
+            if (--_rollbacks == 0) _levelsManager.CurrentBezierPath.BallsSpeed = _oldSpeed;
         }
     }
 }

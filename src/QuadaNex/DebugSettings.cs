@@ -81,6 +81,7 @@ namespace QuadaNex
 				}
 				else if (GameController.Instance._testBuild)
 				{
+					AdsController.Instance.MediationTest();
 					_counterOpenSettings = 0;
 				}
 

@@ -99,6 +99,7 @@ namespace QuadaNex
             {
                 _numberCurrentLevel++;
                 if (_numberCurrentLevel >= _halfLevels) _numberCurrentLevel = 0;
+                _numberCurrentLevelLabel.text = _numberCurrentLevel.ToString();
             }
             _isFlipLevel = !_isFlipLevel;
             RecalculateLevelData(_numberCurrentLevel + (_isFlipLevel ? _halfLevels : 0));

@@ -67,6 +67,7 @@ namespace QuadaNex
                         if(!GooglePlayConnection.IsDestroyed)
                         {
                                 GooglePlayConnection.ActionPlayerDisconnected -= OnPlayerDisconnected;
+                                GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
                                 GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
                                 GooglePlayManager.ActionLeaderboardsLoaded -= OnLeaderBoardsLoaded;
                                 GooglePlayManager.ActionScoreSubmited -= OnScoreSubmited;
@@ -120,7 +121,8 @@ namespace QuadaNex
                                 if(leaderboard == null)
                                         leaderboard = GooglePlayManager.Instance.GetLeaderBoard(GameController.Instance._testBuild ? URLS.Instance.GOOPLEPLAY_LEADERBOARD_TEST : URLS.Instance.GOOPLEPLAY_LEADERBOARD);
 
-                                GooglePlayManager.Instance.SubmitScoreById(leaderboard.Id, score, string.Empty);
+                                // Before the leaderboards have loaded the score goes by its ID.
+                                GooglePlayManager.Instance.SubmitScoreById(leaderboard != null ? leaderboard.Id : (GameController.Instance._testBuild ? URLS.Instance.GOOPLEPLAY_LEADERBOARD_TEST : URLS.Instance.GOOPLEPLAY_LEADERBOARD), score, string.Empty);
                         }
                         else
                         {
