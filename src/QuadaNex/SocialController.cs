@@ -118,11 +118,12 @@ namespace QuadaNex
                         {
                                 // The leaderboard is cached on first use. Test builds use the test
                                 // leaderboard ID.
+                                string leaderboardId = GameController.Instance._testBuild ? URLS.Instance.GOOPLEPLAY_LEADERBOARD_TEST : URLS.Instance.GOOPLEPLAY_LEADERBOARD;
                                 if(leaderboard == null)
-                                        leaderboard = GooglePlayManager.Instance.GetLeaderBoard(GameController.Instance._testBuild ? URLS.Instance.GOOPLEPLAY_LEADERBOARD_TEST : URLS.Instance.GOOPLEPLAY_LEADERBOARD);
+                                        leaderboard = GooglePlayManager.Instance.GetLeaderBoard(leaderboardId);
 
                                 // Before the leaderboards have loaded the score goes by its ID.
-                                GooglePlayManager.Instance.SubmitScoreById(leaderboard != null ? leaderboard.Id : (GameController.Instance._testBuild ? URLS.Instance.GOOPLEPLAY_LEADERBOARD_TEST : URLS.Instance.GOOPLEPLAY_LEADERBOARD), score, string.Empty);
+                                GooglePlayManager.Instance.SubmitScoreById(leaderboard != null ? leaderboard.Id : leaderboardId, score, string.Empty);
                         }
                         else
                         {
